@@ -131,10 +131,8 @@ namespace WPFExcelReport
                 destfolder = SetFolder(Root, @"手样统计");
 
                 
-                // Month and day are not zero-padded, so 2024-01-15 gives "2024115". Different
-                // dates can therefore produce the same file name and overwrite each other.
-                string xdate = System.DateTime.Now.Year.ToString() + System.DateTime.Now.Month.ToString() +
-                               System.DateTime.Now.Day.ToString();
+                // yyyyMMdd keeps the names of different days apart.
+                string xdate = System.DateTime.Now.ToString("yyyyMMdd");
 
                 string orderno = "手样统计"+xdate;
 
