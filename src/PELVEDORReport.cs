@@ -172,8 +172,9 @@ namespace WPFExcelReport
                     FinalDestfilename = filename;
                     //Localfilename--Temp XlsFile to Serversfolder-Filename
                     xTempFileName = CreateFile(ordernumer);
-                // File.Move throws when the target exists, so the old report is deleted first.
-                if (File.Exists(FinalDestfilename))
+                // File.Move throws when the target exists, so the old report is deleted first,
+                // but only once the new workbook has been built.
+                if (File.Exists(xTempFileName) && File.Exists(FinalDestfilename))
                 {
                     File.Delete(FinalDestfilename);
                 }

@@ -1,8 +1,8 @@
 // Stand-in for the report service client: runs the statement it is given on MariaDB with
-// sql_mode=ORACLE (schema in stubs/schema.sql) and returns the result with every column as text.
+// sql_mode=ORACLE (schema in stubs/schema.sql) and returns the result with the database's column
+// types, as the real service does.
 using System;
 using System.Data;
-using System.Globalization;
 using MySqlConnector;
 
 public class IntexReptServBLClient
@@ -25,13 +25,13 @@ public class IntexReptServBLClient
             {
                 DataTable table = ds.Tables.Add("Table");
                 for (int i = 0; i < reader.FieldCount; i++)
-                    table.Columns.Add(reader.GetName(i), typeof(string));
+                    table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
                 while (reader.Read())
                 {
                     DataRow row = table.NewRow();
                     for (int i = 0; i < reader.FieldCount; i++)
                         if (!reader.IsDBNull(i))
-                            row[i] = Convert.ToString(reader.GetValue(i), CultureInfo.InvariantCulture);
+                            row[i] = reader.GetValue(i);
                     table.Rows.Add(row);
                 }
             }

@@ -86,9 +86,9 @@ public class PELVEDORTests
         DataTable table = Query("20240100").Tables["WASTAMM"];
         Assert.Equal(2, table.Rows.Count);
         DataRow first = table.Select("STAFF = '张三'")[0];
-        Assert.Equal(new object[] { "张三", "华纺", "6", "1", "4", "1", "3", "4", "50.00%", "80.00%" }, first.ItemArray);
+        Assert.Equal(new object[] { "张三", "华纺", 6m, 1m, 4m, 1m, 3m, 4m, "50.00%", "80.00%" }, first.ItemArray);
         DataRow second = table.Select("STAFF = '李四'")[0];
-        Assert.Equal(new object[] { "李四", "丝绸", "1", "1", "0", "0", "1", "0", "100.00%", "0%" }, second.ItemArray);
+        Assert.Equal(new object[] { "李四", "丝绸", 1m, 1m, 0m, 0m, 1m, 0m, "100.00%", "0%" }, second.ItemArray);
     }
 
     [Fact]
