@@ -1,7 +1,6 @@
 // Stand-in for the report service client: runs the statement it is given on MariaDB with
 // sql_mode=ORACLE (schema in stubs/schema.sql) and returns the result with the database's column
 // types, as the real service does.
-using System;
 using System.Data;
 using MySqlConnector;
 
@@ -30,8 +29,7 @@ public class IntexReptServBLClient
                 {
                     DataRow row = table.NewRow();
                     for (int i = 0; i < reader.FieldCount; i++)
-                        if (!reader.IsDBNull(i))
-                            row[i] = reader.GetValue(i);
+                        row[i] = reader.GetValue(i);
                     table.Rows.Add(row);
                 }
             }
