@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows;
-using System.Windows.Controls;
 using System.Data;
 using System.Data.OracleClient;
 using ReflectionStudio.Core.Events;
@@ -99,7 +98,6 @@ namespace WPFExcelReport
                 using (LongOperation nonUiActivity = new LongOperation(this, "读取符合条件的记录"))
                 {
 
-                    ds = new DataSet();
                     // Clearing and accepting changes keeps rows from the last query out of the
                     // grid and out of the export.
                     setUI.Clear();
