@@ -30,17 +30,17 @@ namespace WPFExcelReport
         /// Returns a DataSet holding one table named WASTAMM, one row per staff and customer, or an
         /// empty DataSet when any bound is not an integer or the query fails.
         /// </summary>
-        public DataSet GetVK02(DataRow dwABPOS)
+        public DataSet GetVK02(DataRow dwUI)
         {
             DataSet ds;
             DataSet dmyData = new DataSet();
             String strTableName = "WASTAMM";
 
 
-            String strFROMDNDATE=dwABPOS["FROMDNDATE"].ToString().Trim();
-            String strENDDNDATE = dwABPOS["ENDDNDATE"].ToString().Trim();
-            String strFROMDATE = dwABPOS["FROMDATE"].ToString().Trim();
-            String strENDDATE = dwABPOS["ENDDATE"].ToString().Trim();                  
+            String strFROMDNDATE=dwUI["FROMDNDATE"].ToString().Trim();
+            String strENDDNDATE = dwUI["ENDDNDATE"].ToString().Trim();
+            String strFROMDATE = dwUI["FROMDATE"].ToString().Trim();
+            String strENDDATE = dwUI["ENDDATE"].ToString().Trim();                  
 
             // The four bounds are concatenated straight into the SQL, so only plain integers such
             // as 20240131 may pass; any other text returns an empty result.
@@ -64,7 +64,7 @@ namespace WPFExcelReport
                 if (ds.Tables.Count > 0)
                 {
                     ds.Tables[0].TableName = strTableName;
-                    byte[] utf8bytes;
+                    byte[] gb2312Bytes;
                     String myTranslatedString;
                     foreach (DataRow d in ds.Tables[strTableName].Rows)
                     {
@@ -72,14 +72,14 @@ namespace WPFExcelReport
 
                         // Names arrive as GB2312 bytes read as Latin-1; taking the Latin-1 bytes
                         // back unchanged and decoding them as GB2312 gives the Chinese text.
-                        utf8bytes = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(d["STAFF"].ToString().Trim());
+                        gb2312Bytes = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(d["STAFF"].ToString().Trim());
 
-                        myTranslatedString = System.Text.Encoding.GetEncoding("gb2312").GetString(utf8bytes);
+                        myTranslatedString = System.Text.Encoding.GetEncoding("gb2312").GetString(gb2312Bytes);
                         d["STAFF"] = myTranslatedString;
 
-                        utf8bytes = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(d["KDKNAME"].ToString().Trim());
+                        gb2312Bytes = System.Text.Encoding.GetEncoding("ISO-8859-1").GetBytes(d["KDKNAME"].ToString().Trim());
 
-                        myTranslatedString = System.Text.Encoding.GetEncoding("gb2312").GetString(utf8bytes);
+                        myTranslatedString = System.Text.Encoding.GetEncoding("gb2312").GetString(gb2312Bytes);
                         d["KDKNAME"] = myTranslatedString;
 
 
