@@ -116,7 +116,7 @@ namespace WPFExcelReport
         {
 
             DataSet dmyData = new DataSet();
-            DataSet vk02Ds = new DataSet();
+            DataSet vk02Ds;
 
             try
             {
