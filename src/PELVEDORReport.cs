@@ -71,8 +71,6 @@ namespace WPFExcelReport
         {
             try
             {
-                int number = xStart;
-                int num2 = yStart;
                 DataTable table = setSoruce.Tables["WASTAMM"];
                 DataTable table2 = new DataTable();        
      
@@ -120,7 +118,6 @@ namespace WPFExcelReport
         public override void WriteExcelReport(String fileType)
         {
 
-            Boolean xNumbered = false;
             try
             {
 
@@ -166,8 +163,7 @@ namespace WPFExcelReport
                 //destfolder IS define at WriteExcelReport Method
 
                     String FinalDestfilename = "";
-                    String ordno = ordernumer;
-                filename = destfolder + @"\" + ordno + ".xls";
+                filename = destfolder + @"\" + ordernumer + ".xls";
 
                     FinalDestfilename = filename;
                     //Localfilename--Temp XlsFile to Serversfolder-Filename
@@ -182,7 +178,7 @@ namespace WPFExcelReport
                 if (fileType == "OpenExcel")
                 {
  
-                    Process proc= Process.Start("EXCEL.EXE", filename);
+                    Process.Start("EXCEL.EXE", filename);
 
                 
                 }
@@ -211,13 +207,10 @@ namespace WPFExcelReport
 
             try
             {
-                string orderno1 = "";
-
-                orderno1 = orderno;
                 exAgent.Open(TemplatePath);
                 exAgent.Company = strCompany;
                 exAgent.strExcelFile = strExcelFile;
-                exAgent.CreateNewSheet(orderno + ".xls", Standard, orderno1, "", "");
+                exAgent.CreateNewSheet(orderno + ".xls", Standard, orderno, "", "");
                 FullPathFilename = exAgent.FileName;
                 // Data is written to the first sheet, which is assumed to hold the template
                 // layout.
