@@ -61,41 +61,41 @@ namespace WPFExcelReport
 
 
         #endregion
-        #region Custmoized Print method for all class
+        #region Customized Print method for all class
 
         /// <summary>
         /// xStart and yStart are not used for placement. Data always starts at row 3, column 1,
         /// below the template header.
         /// </summary>
-        public void FillInExcelData(DataSet setSoruce, Int32 xStart = 2, Int32 yStart = 1)
+        public void FillInExcelData(DataSet setSource, Int32 xStart = 2, Int32 yStart = 1)
         {
             try
             {
-                DataTable table = setSoruce.Tables["WASTAMM"];
-                DataTable table2 = new DataTable();        
+                DataTable table = setSource.Tables["WASTAMM"];
+                DataTable excelTable = new DataTable();        
      
 
 
 
                 // The column order here fixes the layout of the Excel columns, whatever order the
                 // query returns its columns in.
-                table2.Columns.Add("STAFF", typeof(string));
-                table2.Columns.Add("KDKNAME", typeof(string));
-                table2.Columns.Add("NEWQTY", typeof(string));
-                table2.Columns.Add("CREQTY", typeof(string));
-                table2.Columns.Add("FREQTY", typeof(string));
-                table2.Columns.Add("TOTQTY", typeof(string));                
-                table2.Columns.Add("NORQTY", typeof(string));
-                table2.Columns.Add("ONCEQTY", typeof(string));
-                table2.Columns.Add("NORRATE", typeof(string));
-                table2.Columns.Add("ONCERATE", typeof(string));
+                excelTable.Columns.Add("STAFF", typeof(string));
+                excelTable.Columns.Add("KDKNAME", typeof(string));
+                excelTable.Columns.Add("NEWQTY", typeof(string));
+                excelTable.Columns.Add("CREQTY", typeof(string));
+                excelTable.Columns.Add("FREQTY", typeof(string));
+                excelTable.Columns.Add("TOTQTY", typeof(string));                
+                excelTable.Columns.Add("NORQTY", typeof(string));
+                excelTable.Columns.Add("ONCEQTY", typeof(string));
+                excelTable.Columns.Add("NORRATE", typeof(string));
+                excelTable.Columns.Add("ONCERATE", typeof(string));
 
 
                 // MissingSchemaAction.Ignore drops any source column not listed above, so all
                 // columns, counts included, stay strings until the conversion below.
-                table2.Merge(table, false, MissingSchemaAction.Ignore);
-                exAgent.DataTableToExcel(table2, 3, 1);
-                int rowCount = table2.Rows.Count;
+                excelTable.Merge(table, false, MissingSchemaAction.Ignore);
+                exAgent.DataTableToExcel(excelTable, 3, 1);
+                int rowCount = excelTable.Rows.Count;
                 
                 // Writes 1 into cell A1 around the batch number conversion, then blanks A1 again.
                 exAgent.SetCellValue(1,1, 1 , false);
@@ -154,7 +154,7 @@ namespace WPFExcelReport
         /// The workbook is built as a temporary file and then moved over any existing file with the
         /// same name. The finally block removes the temporary file if the move did not happen.
         /// </summary>
-        private void ServerShareFile(String KRS, String year, String month, String ordernumer, String fileType)
+        private void ServerShareFile(String KRS, String year, String month, String ordernumber, String fileType)
         {
 
             String xTempFileName = "";
@@ -163,11 +163,11 @@ namespace WPFExcelReport
                 //destfolder IS define at WriteExcelReport Method
 
                     String FinalDestfilename = "";
-                filename = destfolder + @"\" + ordernumer + ".xls";
+                filename = destfolder + @"\" + ordernumber + ".xls";
 
                     FinalDestfilename = filename;
                     //Localfilename--Temp XlsFile to Serversfolder-Filename
-                    xTempFileName = CreateFile(ordernumer);
+                    xTempFileName = CreateFile(ordernumber);
                 // File.Move throws when the target exists, so the old report is deleted first,
                 // but only once the new workbook has been built.
                 if (File.Exists(xTempFileName) && File.Exists(FinalDestfilename))
